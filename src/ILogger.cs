@@ -1,0 +1,8 @@
+namespace alvoLin
+{
+    public interface ILogger
+    {
+        void Log(string message);
+        void SaveLog(string folder);
+    }
+}

@@ -1,0 +1,7 @@
+namespace alvoLin
+{
+    public interface IServiceHelpForm
+    {
+        void ShowHelp();
+    }
+}

@@ -1,0 +1,9 @@
+namespace alvoLin
+{
+    public interface IVNCClientDelegate
+    {
+        void startSucceeded(int port);
+        void startFailedMutex();
+        void startFailedError();
+    }
+}

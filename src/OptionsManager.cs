@@ -274,6 +274,7 @@ namespace alvoLin
 				optionsSerializer.loadBoolForKey(ref isOnlyLocalAccess_, kIsOnlyLocalAccess);
 				optionsSerializer.loadBoolForKey(ref shouldSkipLocalPortSearch_, kShouldSkipLocalPortSearch);
 				optionsSerializer.loadBoolForKey(ref shouldRememberPassword_, kShouldRememberPassword);
+				optionsSerializer.loadBoolForKey(ref isServiceEnabled_, kServiceKey);
 				optionsSerializer.loadBoolForKey(ref isUpdateEnabled_, kUpdateKey);
 				optionsSerializer.loadIntForKey(ref vncSearchPort_, kVNCPortKey);
 				optionsSerializer.loadStringForKey(ref uniqueID_, kUniqueID);

@@ -45,6 +45,7 @@ namespace alvoLin.Tests
 			first.password = "secret";
 			first.vncPassword = "vncsecret";
 			first.vncSearchPort = 5901;
+			first.isServiceEnabled = true;
 			first.saveOptions();
 
 			Assert.NotEqual("secret", stored("Password"));
@@ -56,6 +57,7 @@ namespace alvoLin.Tests
 			Assert.Equal("secret", second.password);
 			Assert.Equal("vncsecret", second.vncPassword);
 			Assert.Equal(5901, second.vncSearchPort);
+			Assert.True(second.isServiceEnabled);
 			Assert.Equal(first.uniqueID, second.uniqueID);
 		}
 

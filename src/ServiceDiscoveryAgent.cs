@@ -1,6 +1,7 @@
 namespace alvoLin
 {
 	using System.Collections.Generic;
+	using System.Runtime.CompilerServices;
 
 	/// <summary>
 	/// Collects probe results for a batch of services and reports them to the delegate once every
@@ -53,8 +54,10 @@ namespace alvoLin
 		#region ServiceFinderDelegate implementation
 		/// <summary>
 		/// Runs once per finder, found or not. The counter moves on failures too, so the batch
-		/// still completes when some services are absent.
+		/// still completes when some services are absent. Finders answer on their own threads, so
+		/// one answer is taken at a time.
 		/// </summary>
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void networkServiceWasFound(ServiceType serviceType, int port, string ip, bool wasFound)
 		{
 			if (wasFound) 

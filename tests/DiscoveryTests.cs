@@ -82,5 +82,29 @@ namespace alvoLin.Tests
 			Assert.Equal(alvoLin, found.Find(s => s.serviceType == ServiceType.ServiceTypealvoLin).port);
 			Assert.Contains("RFB found", lines);
 		}
+
+		/// <summary>
+		/// Many probes answer at about the same time. Every answer must be counted and kept, or
+		/// the delegate is never called.
+		/// </summary>
+		[Fact]
+		public void AnswersArrivingTogetherAreAllCounted()
+		{
+			int alvoLin = listen("");
+			List<Service> services = new List<Service>();
+			for (int i = 0; i < 300; i++)
+				services.Add(service(ServiceType.ServiceTypealvoLin, alvoLin));
+
+			ServiceDiscoveryAgent agent = new ServiceDiscoveryAgent();
+			agent.setDelegate(this);
+			for (int round = 0; round < 10; round++)
+			{
+				done.Reset();
+				agent.discoverServices(services);
+
+				Assert.True(done.WaitOne(10000));
+				Assert.Equal(300, found.Count);
+			}
+		}
 	}
 }

@@ -359,6 +359,7 @@ namespace alvoLin
 				return MarketingIDCU();
 			
 			object obj = registryKey.GetValue(kMarketingID);
+			registryKey.Close();
 			
 			if (obj == null)
 				return MarketingIDCU();
@@ -374,6 +375,7 @@ namespace alvoLin
 				return "";
 			
 			object obj = registryKey.GetValue(kMarketingID);
+			registryKey.Close();
 			
 			if (obj == null)
 				return "";

@@ -30,7 +30,9 @@ namespace alvoLin
 			}
 			else
 			{
-				return optionsKey.GetValue(key);
+				object value = optionsKey.GetValue(key);
+				optionsKey.Close();
+				return value;
 			}
 		}
 
@@ -116,6 +118,7 @@ namespace alvoLin
 			RegistryKey optionsKey = Registry.CurrentUser.CreateSubKey(registryPath);
 
 			optionsKey.SetValue(key, obj);
+			optionsKey.Close();
 		}
 
 		public void saveBoolForKey(bool b, string key)
@@ -155,6 +158,7 @@ namespace alvoLin
 				registryKey = Registry.LocalMachine.OpenSubKey(windowsRK);
 
 			object obj = registryKey.GetValue(AppMetadataManager.sharedAppMetadataManager.appBinaryName);
+			registryKey.Close();
 			
 			if (obj == null)
 			{
@@ -186,6 +190,8 @@ namespace alvoLin
 					registryKey.DeleteValue(AppMetadataManager.sharedAppMetadataManager.appBinaryName, false);
 				}
 			}
+
+			registryKey.Close();
 		}
 	}
 }

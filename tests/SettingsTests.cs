@@ -87,21 +87,29 @@ namespace alvoLin.Tests
 			Assert.False(options.keepRunning);
 		}
 
+		/// <summary>
+		/// Read through a new key each time: under Mono a key held open misses what is written
+		/// through another key for the same path once that one is closed.
+		/// </summary>
+		private static object runEntry(string name)
+		{
+			return Registry.CurrentUser.OpenSubKey(runPath).GetValue(name);
+		}
+
 		[Fact]
 		public void AutoStartWritesAndRemovesTheRunEntry()
 		{
 			string name = Assembly.GetEntryAssembly().GetName().Name;
-			RegistryKey run = Registry.CurrentUser.CreateSubKey(runPath);
-			run.DeleteValue(name, false);
+			Registry.CurrentUser.CreateSubKey(runPath).DeleteValue(name, false);
 			OptionsManager options = new OptionsManager();
 
 			options.isAutoStart = true;
 			Assert.True(options.isAutoStart);
-			Assert.Equal("\"" + System.Windows.Forms.Application.ExecutablePath + "\" -autostart", run.GetValue(name));
+			Assert.Equal("\"" + System.Windows.Forms.Application.ExecutablePath + "\" -autostart", runEntry(name));
 
 			options.isAutoStart = false;
 			Assert.False(options.isAutoStart);
-			Assert.Null(run.GetValue(name));
+			Assert.Null(runEntry(name));
 		}
 
 		[Fact]

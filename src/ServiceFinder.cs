@@ -37,11 +37,11 @@ namespace alvoLin
 
 		public void startFindingService()
 		{
+			TcpClient client = new TcpClient();
 			try
 			{
 				// If the connection is refused, the exception path reports the service as not
 				// found.
-				TcpClient client = new TcpClient();
 				client.Connect(new IPEndPoint(IPAddress.Loopback, currentService.port));
 				
 				if (client.Connected == true)
@@ -74,6 +74,10 @@ namespace alvoLin
 			{
 				theDelegate.Log("Exception: "+e.Message+"\n"+e.StackTrace+"\n"+e.Source);
 				didFindService = false;
+			}
+			finally
+			{
+				client.Close();
 			}
 			
 			// Always called exactly once, after either path. Types other than VNC and alvoLin are

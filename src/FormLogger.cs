@@ -14,7 +14,7 @@ namespace alvoLin
 		/// </summary>
 		public void Log(string newtxt)
 		{
-			string datestring = string.Format("{0:yyyy-dd-MM HH:mm:ss}", DateTime.Now);
+			string datestring = string.Format("{0:yyyy-MM-dd HH:mm:ss}", DateTime.Now);
 			logtxt += "[" + datestring + "]: " + newtxt + "\r\n" + (newtxt.Contains("\r\n\r\n") ? "\r\n" : "");
 		}
 

@@ -16,8 +16,7 @@ namespace alvoLin
 			+ "       Example.exe metadata";
 
 		/// <summary>
-		/// Hands the probes' log lines to a FormLogger and lets the program wait for the result. The
-		/// probes log from their own threads, so the lines go in one at a time.
+		/// Hands the probes' log lines to a FormLogger and lets the program wait for the result.
 		/// </summary>
 		private class DiscoveryDelegate : IServiceDiscoveryDelegate, ILogger
 		{
@@ -33,8 +32,7 @@ namespace alvoLin
 
 			public void Log(string message)
 			{
-				lock (logger)
-					logger.Log(message);
+				logger.Log(message);
 			}
 
 			public void SaveLog(string filename)

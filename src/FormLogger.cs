@@ -2,6 +2,7 @@ namespace alvoLin
 {
 	using System;
 	using System.IO;
+	using System.Runtime.CompilerServices;
 
 	public class FormLogger : ILogger
 	{
@@ -10,8 +11,10 @@ namespace alvoLin
 		#region ILogger implementation
 		/// <summary>
 		/// A message holding a blank line (two CRLFs) gets one more empty line after it, to set it
-		/// apart in the saved file.
+		/// apart in the saved file. Discovery probes log from their own threads, so one line is
+		/// added at a time.
 		/// </summary>
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void Log(string newtxt)
 		{
 			string datestring = string.Format("{0:yyyy-MM-dd HH:mm:ss}", DateTime.Now);

@@ -7,6 +7,7 @@ namespace alvoLin.Tests
 	using System.Security.Cryptography;
 	using System.Text;
 	using System.Text.RegularExpressions;
+	using System.Threading.Tasks;
 	using Xunit;
 
 	public class CoreTests
@@ -24,6 +25,12 @@ namespace alvoLin.Tests
 			Assert.Equal(2, saved.Length);
 			Assert.Matches(new Regex(@"^\[\d{4}-\d\d-\d\d \d\d:\d\d:\d\d\]: first$"), saved[0]);
 			Assert.EndsWith("]: second", saved[1]);
+
+			// Discovery probes log from their own threads at about the same time.
+			FormLogger shared = new FormLogger();
+			Parallel.For(0, 2000, i => shared.Log("probe " + i));
+			shared.SaveLog(file);
+			Assert.Equal(2000, File.ReadAllLines(file).Length);
 		}
 
 		[Fact]

@@ -3,6 +3,6 @@ namespace alvoLin
     public interface ILogger
     {
         void Log(string message);
-        void SaveLog(string folder);
+        void SaveLog(string filename);
     }
 }

@@ -25,7 +25,7 @@ namespace alvoLin.Tests
 				lines.Add(message);
 		}
 
-		public void SaveLog(string folder)
+		public void SaveLog(string filename)
 		{
 		}
 

@@ -95,20 +95,11 @@ namespace alvoLin
 		/// </summary>
 		private void incCounter()
 		{
-			byte carry;
-			int i;
-			
 			lock (ivec)
 			{
-				carry = 0;
-				
-				for (i = blockSizeInBytes-1 ; i >= blockSizeInBytes/2 ; i--)
+				for (int i = blockSizeInBytes-1 ; i >= blockSizeInBytes/2 ; i--)
 				{
-					carry = ivec[i];
-					
-					carry++;
-					
-					ivec[i] = carry;
+					ivec[i]++;
 					
 					if (ivec[i] != 0)
 						break;

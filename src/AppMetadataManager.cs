@@ -52,7 +52,7 @@ namespace alvoLin
 				foreach (Attribute clientAttr in System.Reflection.Assembly.GetEntryAssembly().GetCustomAttributes(true)) 
 				{
 					Console.WriteLine(clientAttr);
-					if ((clientAttr.GetType()) == typeof(System.Reflection.AssemblyTitleAttribute)) 
+					if (clientAttr.GetType() == typeof(System.Reflection.AssemblyTitleAttribute)) 
 					{
 						appName = ((System.Reflection.AssemblyTitleAttribute)clientAttr).Title;
 					}
@@ -66,8 +66,7 @@ namespace alvoLin
 		{
 			get
 			{
-				string appBinaryName = System.Reflection.Assembly.GetEntryAssembly().GetName().Name.ToString();
-				return appBinaryName;
+				return System.Reflection.Assembly.GetEntryAssembly().GetName().Name;
 			}
 		}
 

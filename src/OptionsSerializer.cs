@@ -176,11 +176,11 @@ namespace alvoLin
 			if (registryKey == null)
 				registryKey = Registry.LocalMachine.OpenSubKey(windowsRK, true);
 
-			if (isEnable == true)
+			if (isEnable)
 			{
 				// The path is quoted so spaces in it survive. The flag tells the app it was
 				// launched at logon.
-				string autoStartCommand = "\"" + System.Windows.Forms.Application.ExecutablePath.ToString() + "\" -autostart";
+				string autoStartCommand = "\"" + System.Windows.Forms.Application.ExecutablePath + "\" -autostart";
 				registryKey.SetValue(AppMetadataManager.sharedAppMetadataManager.appBinaryName, autoStartCommand);
 			}
 			else

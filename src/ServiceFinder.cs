@@ -44,7 +44,7 @@ namespace alvoLin
 				// found.
 				client.Connect(new IPEndPoint(IPAddress.Loopback, currentService.port));
 				
-				if (client.Connected == true)
+				if (client.Connected)
 				{
 					theDelegate.Log("TCP client connected");
 					if (currentService.serviceType == ServiceType.ServiceTypeVNC)

@@ -313,8 +313,8 @@ namespace alvoLin
 				optionsSerializer.loadIntForKey(ref runPort_, kRunPort);
 				optionsSerializer.loadNullableBoolForKey(ref analyticsEnabled_, kAnalyticsEnabled);
 				
-				// Starts at 0 (HTTPS) so a missing key still gives a defined method.
-				int googleConnMethod = 0;
+				// Starts at HTTPS so a missing key still gives a defined method.
+				int googleConnMethod = (int)GoogleConnectionMethod.HTTPS;
 				optionsSerializer.loadIntForKey(ref googleConnMethod, kGoogleConnectionMethod);
 				googleConnectionMethod = googleConnMethod;
 

@@ -68,7 +68,6 @@ namespace alvoLin
 				}
 				
 				client.GetStream().Close();
-				client.Close();
 			}
 			catch (Exception e)
 			{

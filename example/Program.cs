@@ -16,11 +16,10 @@ namespace alvoLin
 			+ "       Example.exe metadata";
 
 		/// <summary>
-		/// Hands the probes' log lines to a FormLogger and lets the program wait for the result.
+		/// Keeps the probes' log lines as a FormLogger and lets the program wait for the result.
 		/// </summary>
-		private class DiscoveryDelegate : IServiceDiscoveryDelegate, ILogger
+		private class DiscoveryDelegate : FormLogger, IServiceDiscoveryDelegate
 		{
-			public FormLogger logger = new FormLogger();
 			public List<Service> found;
 			public ManualResetEvent done = new ManualResetEvent(false);
 
@@ -28,16 +27,6 @@ namespace alvoLin
 			{
 				found = discoveredServicesList;
 				done.Set();
-			}
-
-			public void Log(string message)
-			{
-				logger.Log(message);
-			}
-
-			public void SaveLog(string filename)
-			{
-				logger.SaveLog(filename);
 			}
 		}
 
